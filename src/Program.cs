@@ -40,7 +40,7 @@ namespace InstallerScript
 
             String path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             String exe = Path.Combine(path, "PhoenixRS.exe");
-            System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(path);
+            System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(exe);
             try
             {
                 // The base installers run first, so the protection step comes after them.
