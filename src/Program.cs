@@ -32,11 +32,13 @@ namespace InstallerScript
         [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.Demand)]
         public override void Install(IDictionary stateSaver)
         {
-            System.IO.File.WriteAllText(@"C:\Users\DevUser\TestFolder\PhoenixLog.txt", "In Custom Action"); ;
+            System.IO.File.WriteAllText(Path.Combine(Path.GetTempPath(), "PhoenixLog.txt"), "In Custom Action"); ;
+#if DEBUG
             int processId = Process.GetCurrentProcess().Id;
             string __message = string.Format("Please attach the debugger "
                     + "(elevated on Vista or Win 7) to process [{0}].", processId);
             MessageBox.Show(__message, "Debug");
+#endif
 
             String path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             String exe = Path.Combine(path, "PhoenixRS.exe");
@@ -63,6 +65,7 @@ namespace InstallerScript
             catch (Exception e)
             {
                 MessageBox.Show(e.Message.ToString());
+                throw;
             }
         }
 
@@ -78,6 +81,7 @@ namespace InstallerScript
                     rs = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Torvemex\PhoenixRS");
                     rs.SetValue("FirstRun", 1, Microsoft.Win32.RegistryValueKind.DWord);
                 }
+                rs.Close();
 
                 String path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 String exe = Path.Combine(path, "PhoenixRS.exe");
