@@ -32,7 +32,7 @@ namespace InstallerScript
         [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.Demand)]
         public override void Install(IDictionary stateSaver)
         {
-            System.IO.File.WriteAllText(Path.Combine(Path.GetTempPath(), "PhoenixLog.txt"), "In Custom Action"); ;
+            System.IO.File.WriteAllText(Path.Combine(Path.GetTempPath(), "PhoenixLog.txt"), "In Custom Action");
 #if DEBUG
             int processId = Process.GetCurrentProcess().Id;
             string __message = string.Format("Please attach the debugger "
@@ -64,7 +64,7 @@ namespace InstallerScript
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
                 throw;
             }
         }
@@ -98,7 +98,7 @@ namespace InstallerScript
             }
             catch(Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
     }
