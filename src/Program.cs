@@ -35,9 +35,9 @@ namespace InstallerScript
             System.IO.File.WriteAllText(Path.Combine(Path.GetTempPath(), "PhoenixLog.txt"), "In Custom Action");
 #if DEBUG
             int processId = Process.GetCurrentProcess().Id;
-            string __message = string.Format("Please attach the debugger "
+            string message = string.Format("Please attach the debugger "
                     + "(elevated on Vista or Win 7) to process [{0}].", processId);
-            MessageBox.Show(__message, "Debug");
+            MessageBox.Show(message, "Debug");
 #endif
 
             String path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
